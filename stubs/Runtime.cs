@@ -69,11 +69,11 @@ namespace UnityEngine
   public static class Time
   {
     public static float time { get; internal set; }
-    public static float deltaTime { get; set; } = 1.0f / 60.0f;
+    public static float deltaTime { get; } = 1.0f / 60.0f;
     public static int frameCount { get; internal set; }
   }
 
-  public enum KeyCode { None, Escape, Space, Return }
+  public enum KeyCode { None, Escape }
 
   public class Gyroscope
   {

@@ -120,7 +120,7 @@ namespace UnityEngine
     public Vector3 localPosition = Vector3.zero;
     public Quaternion localRotation = Quaternion.identity;
 
-    public Transform parent { get { return m_parent; } set { SetParent(value); } }
+    public Transform parent { get { return m_parent; } }
     public int childCount { get { return m_arChildren.Count; } }
 
     public Transform GetChild(int index)
@@ -165,11 +165,6 @@ namespace UnityEngine
     public Vector3 InverseTransformDirection(Vector3 direction)
     {
       return Quaternion.Inverse(rotation) * direction;
-    }
-
-    public void LookAt(Vector3 worldPosition)
-    {
-      LookAt(worldPosition, Vector3.up);
     }
 
     public void LookAt(Vector3 worldPosition, Vector3 worldUp)
@@ -257,11 +252,6 @@ namespace UnityEngine
       foreach (MonoBehaviour mb in arBehaviours) { mb.StepCoroutines(); }
       foreach (MonoBehaviour mb in arBehaviours.Where(mb => mb.m_bOn && mb.m_bStarted)) { mb.Call("LateUpdate"); }
       Input.EndFrame();
-    }
-
-    public static void RunFrames(int nFrames)
-    {
-      for (int i = 0; i < nFrames; i++) { RunFrame(); }
     }
 
     public static void Reset()
