@@ -49,7 +49,8 @@ namespace UnityEngine
           }
           float t1 = (vecMin[i] - ray.origin[i]) / ray.direction[i];
           float t2 = (vecMax[i] - ray.origin[i]) / ray.direction[i];
-          if (Mathf.Min(t1, t2) > fNear) { fNear = Mathf.Min(t1, t2); nAxis = i; }
+          float fEnter = Mathf.Min(t1, t2);
+          if (fEnter > fNear) { fNear = fEnter; nAxis = i; }
           fFar = Mathf.Min(fFar, Mathf.Max(t1, t2));
         }
         if (fNear > fFar || fNear < 0.0f || fNear > hitInfo.distance) { continue; }
