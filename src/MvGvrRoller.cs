@@ -389,6 +389,8 @@ public class MvGvrRoller : MonoBehaviour, IMvGvrStrafeSelect
   public void InstantlySetValue(int nValue)
   {
     ShowValue(nValue);
+    // ShowValue has turned the roller by 90 degrees to measure the next step; back to the start pose.
+    m_trRoller.rotation = m_quatStart;
     // Listeners are notified only when the value really differs, but the display is refreshed in
     // both cases.
     bool bChanged = !(m_nValue == nValue);
