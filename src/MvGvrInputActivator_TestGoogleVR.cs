@@ -3,6 +3,9 @@ using UnityEngine;
 /// <summary>
 /// Keeps gaze input and the pointer off except while a menu shows or teleporting is allowed.
 /// </summary>
+// Starts after the player, so the no-headset switch to controller mode is not undone by the
+// player's own choice of mouse mode.
+[DefaultExecutionOrder( 100 )]
 public class MvGvrInputActivator_TestGoogleVR : MonoBehaviour
 {
 	public GameObject m_goGvrEventSystem;

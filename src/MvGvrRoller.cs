@@ -625,7 +625,7 @@ public class MvGvrRoller : MonoBehaviour, IMvGvrStrafeSelect
     // Rotate by the step 90 degrees
     while (true)
     {
-      fLoper = m_fLoper + ((Time.time - fTStart) * fInvRollTime);
+      fLoper = Mathf.Lerp(m_fLoper, 1.0f, (Time.time - fTStart) * fInvRollTime);
       if (fLoper >= 1.0f) { fLoper = 1.0f; }
       AdjustRoller(fLoper);
       if (fLoper == 1.0f)
@@ -679,7 +679,7 @@ public class MvGvrRoller : MonoBehaviour, IMvGvrStrafeSelect
     // Rotate by the step 90 degrees
     while (true)
     {
-      fLoper = m_fLoper - ((Time.time - fTStart) * fInvRollTime);
+      fLoper = Mathf.Lerp(m_fLoper, 0.0f, (Time.time - fTStart) * fInvRollTime);
       if (fLoper < 0.0f) { fLoper = 0.0f; }
       AdjustRoller(fLoper);
       if (fLoper == 0.0f)

@@ -131,6 +131,14 @@ namespace UnityEngine
     public static void SetInt(string key, int value) { s_dicInts[key] = value; }
   }
 
+  // Behaviours of a lower order take their turn first in each step of a frame.
+  [AttributeUsage(AttributeTargets.Class)]
+  public class DefaultExecutionOrder : Attribute
+  {
+    public readonly int order;
+    public DefaultExecutionOrder(int order) { this.order = order; }
+  }
+
   public class RangeAttribute : Attribute
   {
     public readonly float min, max;

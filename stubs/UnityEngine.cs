@@ -237,12 +237,13 @@ namespace UnityEngine
   {
     internal static List<Component> s_arComponents = new List<Component>();
 
-    // Start once for behaviours not yet started, then Update, coroutines and LateUpdate.
+    // Start once for behaviours not yet started, then Update, coroutines and LateUpdate, each in
+    // the behaviours' execution order.
     public static void RunFrame()
     {
       Time.frameCount++;
       Time.time += Time.deltaTime;
-      MonoBehaviour[] arBehaviours = s_arComponents.OfType<MonoBehaviour>().ToArray();
+      MonoBehaviour[] arBehaviours = s_arComponents.OfType<MonoBehaviour>().OrderBy(mb => mb.GetType().GetCustomAttribute<DefaultExecutionOrder>()?.order ?? 0).ToArray();
       foreach (MonoBehaviour mb in arBehaviours.Where(mb => mb.m_bOn && !mb.m_bStarted))
       {
         mb.m_bStarted = true;
