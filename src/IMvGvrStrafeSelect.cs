@@ -9,7 +9,7 @@ public interface IMvGvrStrafeSelect
 	void OnButtonFocus();
 	void OnPointerExit();
 	void OnSelect();
-	void OnStrafing( RaycastResult raycastResultResult );
+	void OnStrafing( RaycastResult raycastResult );
 	void OnStrafingCancelled();
 	bool IsStrafeConditionMet( Vector3 vecForwardPrev, Vector3 vecForwardNow );
 }

@@ -68,9 +68,9 @@ public class MvGvrReticlePointer_Controller : GvrBasePointer, IMvGvrReticle
 	/// raycast unchanged. If an object has both interfaces, the strafe state wins because it is set
 	/// last.
 	/// </summary>
-	public override void OnPointerEnter( RaycastResult raycastResultResult, bool isInteractive )
+	public override void OnPointerEnter( RaycastResult raycastResult, bool isInteractive )
 	{
-		m_goLatestEntered = raycastResultResult.gameObject;
+		m_goLatestEntered = raycastResult.gameObject;
 		IMvGvrWaitSelect refIMvGvrWaitSelect = m_goLatestEntered.GetComponent<IMvGvrWaitSelect>();
 		IMvGvrStrafeSelect refIMvGvrStrafeSelect = m_goLatestEntered.GetComponent<IMvGvrStrafeSelect>();
 
@@ -90,22 +90,22 @@ public class MvGvrReticlePointer_Controller : GvrBasePointer, IMvGvrReticle
 		}
 
 
-		SetPointerTarget( raycastResultResult.worldPosition, isInteractive );
+		SetPointerTarget( raycastResult.worldPosition, isInteractive );
 
-		m_vecReticlePos = raycastResultResult.worldPosition;
-		m_lastRayCastResult = raycastResultResult;
+		m_vecReticlePos = raycastResult.worldPosition;
+		m_lastRayCastResult = raycastResult;
 	}
 
-	public override void OnPointerHover( RaycastResult raycastResultResult, bool isInteractive )
+	public override void OnPointerHover( RaycastResult raycastResult, bool isInteractive )
 	{
-		SetPointerTarget( raycastResultResult.worldPosition, isInteractive );
+		SetPointerTarget( raycastResult.worldPosition, isInteractive );
 
 		// Buttons are polled before the new raycast is stored, so a press selects using the
 		// previous hover's hit.
 		CheckControllerButtons();
 
-		m_vecReticlePos = raycastResultResult.worldPosition;
-		m_lastRayCastResult = raycastResultResult;
+		m_vecReticlePos = raycastResult.worldPosition;
+		m_lastRayCastResult = raycastResult;
 	}
 
 	RaycastResult m_lastRayCastResult;
@@ -374,7 +374,7 @@ public class MvGvrReticlePointer_Controller : GvrBasePointer, IMvGvrReticle
 			return false;
 		}
 
-		float m_fVelocity = ( target - m_vecPrevTargetPos ).magnitude / Time.deltaTime;
+		float fVelocity = ( target - m_vecPrevTargetPos ).magnitude / Time.deltaTime;
 
 		Vector3 targetLocalPosition = PointerTransform.InverseTransformPoint( target );
 
@@ -386,15 +386,15 @@ public class MvGvrReticlePointer_Controller : GvrBasePointer, IMvGvrReticle
 		{
 			m_fCurUsedReticleGrowthSpeed = reticleGrowthSpeedForWaitSelectMode;
 
-			Debug.Log( m_fVelocity.ToString() );
-			if( m_fVelocity < expectedMoveValueInMetersToCursorCentralize )
+			Debug.Log( fVelocity.ToString() );
+			if( fVelocity < expectedMoveValueInMetersToCursorCentralize )
 			{
 				ReticleInnerAngle = RETICLE_MIN_INNER_ANGLE;
 			}
 			else
 			{
-				float reticleAngleForCusorCentralizing = 1.5f;
-				float inner_half_rad = Mathf.Deg2Rad * reticleAngleForCusorCentralizing * 0.5f;
+				float reticleAngleForCursorCentralizing = 1.5f;
+				float inner_half_rad = Mathf.Deg2Rad * reticleAngleForCursorCentralizing * 0.5f;
 				ReticleInnerDiameter = 2.0f * Mathf.Tan( inner_half_rad );
 			}
 			ReticleOuterDiameter = 2.0f;

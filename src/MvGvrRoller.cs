@@ -165,42 +165,42 @@ public class MvGvrRoller : MonoBehaviour, IMvGvrStrafeSelect
   /// Interface method of IMvGvrStrafeSelect implementation
   /// This method is called while the gaze is on the object
   /// </summary>
-  public void OnStrafing(RaycastResult raycastResultResult)
+  public void OnStrafing(RaycastResult raycastResult)
   {
     Debug.Log("OnStrafing");
     ActivateHandImages();
 
-    Vector3 vecWorldPosReticleMoveWalk = Vector3.zero;
+    Vector3 vecLocalPosReticle = Vector3.zero;
     float fAngleDiff = 0.0f;
 
     switch (m_mvGvrRollerType)
     {
     case MvGvrRollerType.Top:
-      vecWorldPosReticleMoveWalk = transform.InverseTransformPoint(raycastResultResult.worldPosition);
-      vecWorldPosReticleMoveWalk.x = 0.0f;
-      fAngleDiff = Vector3.SignedAngle(vecWorldPosReticleMoveWalk, Vector3.forward, Vector3.right);
+      vecLocalPosReticle = transform.InverseTransformPoint(raycastResult.worldPosition);
+      vecLocalPosReticle.x = 0.0f;
+      fAngleDiff = Vector3.SignedAngle(vecLocalPosReticle, Vector3.forward, Vector3.right);
       break;
     case MvGvrRollerType.Left:
-      vecWorldPosReticleMoveWalk = transform.InverseTransformPoint(raycastResultResult.worldPosition);
-      vecWorldPosReticleMoveWalk.y = 0.0f;
-      fAngleDiff = Vector3.SignedAngle(vecWorldPosReticleMoveWalk, Vector3.forward, -Vector3.up);
+      vecLocalPosReticle = transform.InverseTransformPoint(raycastResult.worldPosition);
+      vecLocalPosReticle.y = 0.0f;
+      fAngleDiff = Vector3.SignedAngle(vecLocalPosReticle, Vector3.forward, -Vector3.up);
       break;
     case MvGvrRollerType.Right:
-      vecWorldPosReticleMoveWalk = transform.InverseTransformPoint(raycastResultResult.worldPosition);
-      vecWorldPosReticleMoveWalk.y = 0.0f;
-      fAngleDiff = Vector3.SignedAngle(vecWorldPosReticleMoveWalk, Vector3.forward, Vector3.up);
+      vecLocalPosReticle = transform.InverseTransformPoint(raycastResult.worldPosition);
+      vecLocalPosReticle.y = 0.0f;
+      fAngleDiff = Vector3.SignedAngle(vecLocalPosReticle, Vector3.forward, Vector3.up);
       break;
     case MvGvrRollerType.Bottom:
-      vecWorldPosReticleMoveWalk = transform.InverseTransformPoint(raycastResultResult.worldPosition);
-      vecWorldPosReticleMoveWalk.x = 0.0f;
-      fAngleDiff = Vector3.SignedAngle(vecWorldPosReticleMoveWalk, Vector3.forward, -Vector3.right);
+      vecLocalPosReticle = transform.InverseTransformPoint(raycastResult.worldPosition);
+      vecLocalPosReticle.x = 0.0f;
+      fAngleDiff = Vector3.SignedAngle(vecLocalPosReticle, Vector3.forward, -Vector3.right);
       break;
     default:
       break;
     }
 
     Debug.Log("fAngleDiff:" + fAngleDiff);
-    float c_fLeap = 0.1f;
+    float c_fEaseRate = 0.1f;
     // Maps the gaze angle to roll progress: -45 degrees gives 0, 0 gives 0.5 and +45 gives 1.
     // Beyond that range it goes below 0 or above 1, and AdjustRoller clamps only the upper end.
     float fLoper_10 = (fAngleDiff + 45.0f) / 90.0f;
@@ -211,7 +211,7 @@ public class MvGvrRoller : MonoBehaviour, IMvGvrStrafeSelect
 
     // Eases toward the gaze-derived progress by 10% per call, so one jumpy raycast cannot snap the
     // roller. For example, from 0.2 toward 0.8 the result is 0.26.
-    m_fLoper = Mathf.Lerp(m_fLoper, fLoper_10, c_fLeap);
+    m_fLoper = Mathf.Lerp(m_fLoper, fLoper_10, c_fEaseRate);
     AdjustRoller(m_fLoper);
   }
 
@@ -280,9 +280,9 @@ public class MvGvrRoller : MonoBehaviour, IMvGvrStrafeSelect
       if (m_txtRollerTitle.text != string.Empty)
       {
         var rendererRollerTitle = m_trTitle.GetComponent<Renderer>();
-        var colRenderRolleTitle = rendererRollerTitle.material.color;
-        colRenderRolleTitle.a = 1.0f;
-        rendererRollerTitle.material.color = colRenderRolleTitle;
+        var colRendererRollerTitle = rendererRollerTitle.material.color;
+        colRendererRollerTitle.a = 1.0f;
+        rendererRollerTitle.material.color = colRendererRollerTitle;
         m_trTitle.gameObject.SetActive(true);
 
         var colRoller = m_txtRollerTitle.color;
@@ -416,9 +416,9 @@ public class MvGvrRoller : MonoBehaviour, IMvGvrStrafeSelect
     // forward, and then turned back by this angle.
     float fAngleDiff = Vector3.SignedAngle(vecCenter2UIitem_flat, vecPlayArea_flat, Vector3.up);
     Quaternion quatDiff = Quaternion.FromToRotation(vecCenter2UIitem_flat.normalized, vecPlayArea_flat.normalized);
-    Vector3 vecCenter2UIitemCyan = quatDiff * vecCenter2UIitem;
-    Vector3 vecCenter2UIitemCyanRev = -vecCenter2UIitemCyan;
-    trUIitem.LookAt(trUIitem.position + vecCenter2UIitemCyanRev, Vector3.up);
+    Vector3 vecCenter2UIitemAligned = quatDiff * vecCenter2UIitem;
+    Vector3 vecCenter2UIitemAlignedRev = -vecCenter2UIitemAligned;
+    trUIitem.LookAt(trUIitem.position + vecCenter2UIitemAlignedRev, Vector3.up);
     trUIitem.Rotate(Vector3.up, -fAngleDiff * 1.0f);
   }
 

@@ -213,8 +213,8 @@ public class MvGvrTeleport : MonoBehaviour
   {
     IMvGvrTeleportItem mvGvrTeleportItem = null;
     m_bAllowTeleport = true;
-    int nNofRoutes = m_arEligibleTeleportItems.Count;
-    for (int i = 0; i < nNofRoutes; i++)
+    int nNofItems = m_arEligibleTeleportItems.Count;
+    for (int i = 0; i < nNofItems; i++)
     {
       mvGvrTeleportItem = m_arEligibleTeleportItems[i];
       // The teleport point used last stays hidden so it cannot be chosen again; areas are always
@@ -228,8 +228,8 @@ public class MvGvrTeleport : MonoBehaviour
   public void DisAllowTeleport()
   {
     m_bAllowTeleport = false;
-    int nNofRoutes = m_arEligibleTeleportItems.Count;
-    for (int i = 0; i < nNofRoutes; i++)
+    int nNofItems = m_arEligibleTeleportItems.Count;
+    for (int i = 0; i < nNofItems; i++)
     {
       m_arEligibleTeleportItems[i].Hide();
     }

@@ -75,24 +75,24 @@ public class MvGvrTeleportArea : MonoBehaviour, IMvGvrTeleportItem, IMvGvrWaitSe
     float D = 0.3f;
     float D2 = D;
     Vector3 pos = pos_reticle + Vector3.up * fHeightDiff;
-    Vector3 rc = pos_reticle + Vector3.up * fHeightDiff;
+    Vector3 pos_reticleAtHead = pos_reticle + Vector3.up * fHeightDiff;
     {
-      Ray c;
+      Ray rayCamera2Pos;
       RaycastHit hit;
-      Vector3 pos2Camera2 = rc - Camera.main.transform.position;
+      Vector3 vecCamera2Pos = pos_reticleAtHead - Camera.main.transform.position;
       float fDist = 0.0f;
-      if (pos2Camera2.sqrMagnitude > 0.00001f)
+      if (vecCamera2Pos.sqrMagnitude > 0.00001f)
       {
-        fDist = pos2Camera2.magnitude;
-        pos2Camera2.Normalize();
+        fDist = vecCamera2Pos.magnitude;
+        vecCamera2Pos.Normalize();
 
-        c = new Ray(Camera.main.transform.position, pos2Camera2);
-        if (Physics.Raycast(c, out hit, fDist))
+        rayCamera2Pos = new Ray(Camera.main.transform.position, vecCamera2Pos);
+        if (Physics.Raycast(rayCamera2Pos, out hit, fDist))
         {
           
           // When the line of sight hits something, the probe point is pulled back 0.15 units
           // toward the camera so that it is not inside the obstacle.
-          pos = hit.point - pos2Camera2 * 0.15f;
+          pos = hit.point - vecCamera2Pos * 0.15f;
         }
       }
  
