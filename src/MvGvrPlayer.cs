@@ -77,8 +77,7 @@ public class MvGvrPlayer : MonoBehaviour
 		{
 			Debug.LogError( "m_activeGvrBasePointer==null" );
 		}
-		IMvGvrReticle reticle = m_activeGvrBasePointer as IMvGvrReticle;
-		return reticle;
+		return m_activeGvrBasePointer as IMvGvrReticle;
 	}
 
 	public bool IsGazeOnlyMode()

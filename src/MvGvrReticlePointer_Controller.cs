@@ -181,12 +181,12 @@ public class MvGvrReticlePointer_Controller : GvrBasePointer, IMvGvrReticle
 		float _outerDiameter = 2.0f * Mathf.Tan( outer_half_rad );
 
 
-		float reticleInnerAngleForSmoothing = 1.5f;
+		float reticleInnerAngleForSmoothing = RETICLE_GROWTH_ANGLE;
 		float inner_half_rad_for_smoothing = Mathf.Deg2Rad * reticleInnerAngleForSmoothing * 0.5f;
 		float _innerDiameter_for_smoothing = 2.0f * Mathf.Tan( inner_half_rad_for_smoothing );
 		// Only in WaitSelect, the easing rate is divided by the remaining gap measured in units of
-		// a 1.5° diameter (≈ 0.0262). A small gap speeds up the final approach. The 0.001 floor
-		// avoids dividing by zero when the gap closes.
+		// the 1.5° growth angle's diameter (≈ 0.0262). A small gap speeds up the final approach.
+		// The 0.001 floor avoids dividing by zero when the gap closes.
 		float expansionSpeedCoefForWaitSelect = Mathf.Abs( ReticleInnerDiameter - _innerDiameter ) / _innerDiameter_for_smoothing;
 		if( expansionSpeedCoefForWaitSelect < 0.001f )
 		{
@@ -360,7 +360,6 @@ public class MvGvrReticlePointer_Controller : GvrBasePointer, IMvGvrReticle
 
 		float inner_half_rad = Mathf.Deg2Rad * ReticleInnerAngle * 0.5f;
 		ReticleInnerDiameter = 2.0f * Mathf.Tan( inner_half_rad );
-		float outer_half_rad = Mathf.Deg2Rad * ReticleOuterAngle * 0.5f;
 
 
 		return true;
@@ -393,7 +392,7 @@ public class MvGvrReticlePointer_Controller : GvrBasePointer, IMvGvrReticle
 			}
 			else
 			{
-				float reticleAngleForCursorCentralizing = 1.5f;
+				float reticleAngleForCursorCentralizing = RETICLE_GROWTH_ANGLE;
 				float inner_half_rad = Mathf.Deg2Rad * reticleAngleForCursorCentralizing * 0.5f;
 				ReticleInnerDiameter = 2.0f * Mathf.Tan( inner_half_rad );
 			}

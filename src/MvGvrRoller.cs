@@ -393,7 +393,7 @@ public class MvGvrRoller : MonoBehaviour, IMvGvrStrafeSelect
     m_trRoller.rotation = m_quatStart;
     // Listeners are notified only when the value really differs, but the display is refreshed in
     // both cases.
-    bool bChanged = !(m_nValue == nValue);
+    bool bChanged = m_nValue != nValue;
     m_nValue = nValue;
 
     if (bChanged)
@@ -417,9 +417,8 @@ public class MvGvrRoller : MonoBehaviour, IMvGvrStrafeSelect
     float fAngleDiff = Vector3.SignedAngle(vecCenter2UIitem_flat, vecPlayArea_flat, Vector3.up);
     Quaternion quatDiff = Quaternion.FromToRotation(vecCenter2UIitem_flat.normalized, vecPlayArea_flat.normalized);
     Vector3 vecCenter2UIitemAligned = quatDiff * vecCenter2UIitem;
-    Vector3 vecCenter2UIitemAlignedRev = -vecCenter2UIitemAligned;
-    trUIitem.LookAt(trUIitem.position + vecCenter2UIitemAlignedRev, Vector3.up);
-    trUIitem.Rotate(Vector3.up, -fAngleDiff * 1.0f);
+    trUIitem.LookAt(trUIitem.position - vecCenter2UIitemAligned, Vector3.up);
+    trUIitem.Rotate(Vector3.up, -fAngleDiff);
   }
 
   private void ShowValue(int nValue)
@@ -496,8 +495,7 @@ public class MvGvrRoller : MonoBehaviour, IMvGvrStrafeSelect
       return string.Empty;
     }
 
-    string strText = m_arTitleStrings[nValue];
-    return strText;
+    return m_arTitleStrings[nValue];
   }
 
   // Show the current roller setting with the angle and direction 0.0f
@@ -792,8 +790,7 @@ public class MvGvrRoller : MonoBehaviour, IMvGvrStrafeSelect
   {
     // Both events must have been stamped in this same frame. The -10000 initial times keep the
     // check from matching before either has happened.
-    bool bRes = (m_fTimeLeadOutEnter == Time.time && m_fTimeLeadInExit == Time.time);
-    return bRes;
+    return m_fTimeLeadOutEnter == Time.time && m_fTimeLeadInExit == Time.time;
   }
 
   public void Recenter()
