@@ -4,7 +4,7 @@ using Xunit;
 // The engine's state is static: one test at a time.
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
-// One test a job (J1-J8), through the example's scene as the program joins it: look, press,
+// One test a job, through the example's scene as the program joins it: look, press,
 // release and frames.
 public class JobTests
 {
@@ -41,7 +41,7 @@ public class JobTests
   }
 
   [Fact]
-  public void J1_DevicePicksTheModeAndTheToggleFlipsIt()
+  public void DevicePicksTheModeAndTheToggleFlipsIt()
   {
     MvGvrExampleScene scene = Begin("cardboard", MvPlatform.ControllerType.VIVE);
     Assert.True(scene.m_mvGvrPlayer.IsGazeOnlyMode());
@@ -61,7 +61,7 @@ public class JobTests
   }
 
   [Fact]
-  public void J2_ActivatorShowsTheCursorInfoAndMenusAndForcesControllerModeWithoutHeadset()
+  public void ActivatorShowsTheCursorInfoAndMenusAndForcesControllerModeWithoutHeadset()
   {
     MvGvrExampleScene scene = Begin("", MvPlatform.ControllerType.Daydream);
     Assert.True(scene.m_gazePointer.GetComponent<MvGvrReticlePointer>().m_goThisIsYourCursorInfo.activeSelf);
@@ -77,7 +77,7 @@ public class JobTests
   }
 
   [Fact]
-  public void J3_PointerFollowsEnterAndExitAndGrowsTheRing()
+  public void PointerFollowsEnterAndExitAndGrowsTheRing()
   {
     MvGvrExampleScene scene = Begin();
     Assert.Equal(42, scene.m_gazePointer.GetComponent<MeshFilter>().mesh.vertices.Length);
@@ -101,7 +101,7 @@ public class JobTests
   }
 
   [Fact]
-  public void J4_RollerSelectAdvancesRollsAndAllowsTeleport()
+  public void RollerSelectAdvancesRollsAndAllowsTeleport()
   {
     MvGvrExampleScene scene = Begin();
     MvGvrRoller roller = scene.m_mvGvrRoller;
@@ -125,7 +125,7 @@ public class JobTests
   }
 
   [Fact]
-  public void J5_GazeCallsRollStrafeSelectAndRecenter()
+  public void GazeCallsRollStrafeSelectAndRecenter()
   {
     MvGvrExampleScene scene = Begin();
     MvGvrRoller roller = scene.m_mvGvrRoller;
@@ -159,7 +159,7 @@ public class JobTests
   }
 
   [Fact]
-  public void J6_TeleportLandsTheHeadOverTheTargetAndDisallows()
+  public void TeleportLandsTheHeadOverTheTargetAndDisallows()
   {
     MvGvrExampleScene scene = Begin();
     Assert.False(scene.m_floorArea.gameObject.activeSelf);
@@ -186,7 +186,7 @@ public class JobTests
   }
 
   [Fact]
-  public void J7_AreaHighlightsOnFocusAndTeleportsToTheReticle()
+  public void AreaHighlightsOnFocusAndTeleportsToTheReticle()
   {
     MvGvrExampleScene scene = Begin();
     AllowWithRoller(scene);
@@ -202,7 +202,7 @@ public class JobTests
   }
 
   [Fact]
-  public void J8_PointHighlightsOnFocusAndTeleportsToItself()
+  public void PointHighlightsOnFocusAndTeleportsToItself()
   {
     MvGvrExampleScene scene = Begin();
     AllowWithRoller(scene);
